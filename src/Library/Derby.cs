@@ -337,7 +337,7 @@ namespace DerbyDay.Library
 			Heat newHeat = new Heat(mTrack);
 
 			//create a way to easily handle random sorted by ascending points and build the heat
-			List<Car> sortedCars = SortHelper.Sort<Car>(mRegisteredCars, "Points dec").ToList();
+			List<Car> sortedCars = SortHelper.Sort<Car>(mRegisteredCars, "Points asc").ToList();
 
 			// Point groups run from EliminationPoints - 1 down to 0, e.g. 3 gives groups 2, 1, 0.
 			// Cars at or above the limit never race again.
