@@ -144,24 +144,26 @@ namespace DerbyDay.Tests
         [Fact]
         public void TieBehindTheWinnerGetsATieBreakerHeat()
         {
-            // Heat 1: two races of two; the losers (cars 2 and 4) are out with one point each.
+            // Heat 1: two races of two; the losers are out with one point each, and the winners
+            // race heat 2 for first and second.
             Derby derby = NewDerby(4, eliminationPoints: 1);
             derby.CreateHeat();
             RunHeat(derby.Heats[0]);
+            Car[] tied = derby.RegisteredCars.Where(c => c.Points == 1).OrderBy(c => c.Number).ToArray();
+            Car second = derby.RegisteredCars.Single(c => c.Points == 0 && c.Number != 1);
             Assert.Null(derby.Winner);
             Assert.Throws<InvalidOperationException>(() => derby.CreateTieBreakerHeat());
             derby.CreateHeat();
             RunHeat(derby.Heats[1]);
 
             Assert.Equal(1, derby.Winner.Number);
-            Assert.Equal(new[] { 1, 3 }, derby.Standings.Take(2).Select(c => c.Number));
-            Car[] tied = derby.Standings.Skip(2).ToArray();
-            Assert.Equal(new[] { 2, 4 }, tied.Select(c => c.Number).OrderBy(n => n));
+            Assert.Equal(new[] { derby.Winner, second }, derby.Standings.Take(2));
+            Assert.Equal(tied, derby.Standings.Skip(2).OrderBy(c => c.Number));
 
             derby.CreateTieBreakerHeat();
             Heat tieBreaker = derby.Heats.Last();
             Assert.Equal(3, derby.Heats.Count);
-            Assert.Equal(tied.OrderBy(c => c.Number),
+            Assert.Equal(tied,
                 tieBreaker.Races.SelectMany(r => r.Lanes).Where(l => l.Participant != null).Select(l => l.Participant).OrderBy(c => c.Number));
         }
 
