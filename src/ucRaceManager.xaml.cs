@@ -7,7 +7,6 @@ using System.Windows.Data;
 using System.Windows.Documents;
 using System.Windows.Input;
 using DerbyDay.Library;
-using DerbyDay.Library.DataBinding;
 using DerbyDay.Library.Converters;
 using DerbyDay.MicroWiz;
 using System.Windows.Threading;
@@ -48,7 +47,7 @@ namespace DerbyDay
                 laneColumn.Header = string.Format("Lane {0}", laneIndex + 1);
                 laneColumn.Width = 100;
                 Binding laneBinding = new Binding();
-                laneBinding.Converter = new LaneCarConverter();
+                laneBinding.Converter = new LaneCarObserverConverter();
                 laneBinding.ConverterParameter = laneIndex;
                 laneColumn.DisplayMemberBinding = laneBinding;
                 gvLanes.Columns.Add(laneColumn);
@@ -112,6 +111,9 @@ namespace DerbyDay
             pbHeatCompletion.Value = 0;
             if (null != aHeat)
             {
+                // Set here rather than bound in XAML: DataContextChanged runs before the children
+                // see the new DataContext, and a race can only be selected once it is listed.
+                lstRaces.ItemsSource = aHeat.Races;
                 // Select the first race still to run, or the last race when all are done
                 for (int raceIndex = 0; raceIndex < aHeat.Races.Count; raceIndex++)
                 {

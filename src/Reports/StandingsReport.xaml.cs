@@ -118,10 +118,9 @@ namespace DerbyDay.Reports
             row.Cells.Add(hdrBorder);
             grp.Rows.Add(row);
 
-            Library.Car car;
             for (int i=0;i<standings.Count;i++)
             {
-                car = standings[i];
+                Library.Car car = standings[i];
                 row = new TableRow();
                 // Even indexes are shaded, so the rows for 1st, 3rd, 5th place and so on are grey.
                 if (i % 2 == 0)
