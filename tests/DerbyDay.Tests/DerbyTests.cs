@@ -165,6 +165,10 @@ namespace DerbyDay.Tests
             Assert.Equal(3, derby.Heats.Count);
             Assert.Equal(tied,
                 tieBreaker.Races.SelectMany(r => r.Lanes).Where(l => l.Participant != null).Select(l => l.Participant).OrderBy(c => c.Number));
+
+            // The tied cars have now raced a later heat than the winner, yet stay behind him.
+            RunHeat(tieBreaker);
+            Assert.Equal(new[] { derby.Winner, second, tied[0], tied[1] }, derby.Standings);
         }
 
         [Fact]
