@@ -102,12 +102,14 @@ namespace DerbyDay.MicroWiz
             // ms. The buffer is not cleared here, so each event carries everything received since
             // the last ClearBuffer.
             mEventTimer.Stop();
+            string data;
+            lock (mBuffer) data = mBuffer.ToString();
             //Fire data recieved event             
-            debugWrite(MessageType.Normal, mBuffer.ToString());
+            debugWrite(MessageType.Normal, data);
             if (DataReceived != null)
             {
                 // This runs on a thread-pool thread, not the UI thread.
-                DataReceived(this, new DataReceivedEventArgs(mBuffer.ToString()));
+                DataReceived(this, new DataReceivedEventArgs(data));
             }
         }
 
@@ -120,6 +122,7 @@ namespace DerbyDay.MicroWiz
             mDataBits = string.Empty;
             mPortName = "COM1";
             mBuffer = new StringBuilder();
+            mEventTimer.Elapsed += new ElapsedEventHandler(mEventTimer_Elapsed);
             mComPort.DataReceived += new SerialDataReceivedEventHandler(comPort_DataReceived);
         }
 
@@ -178,7 +181,7 @@ namespace DerbyDay.MicroWiz
                 case TransmissionType.Text:
                     {
                         string buffer = mComPort.ReadExisting();
-                        mBuffer.Append(buffer);
+                        lock (mBuffer) mBuffer.Append(buffer);
 
                         debugWrite(MessageType.Incoming, buffer + "\n");
                         break;
@@ -229,14 +232,17 @@ namespace DerbyDay.MicroWiz
                         //Display the message
                         debugWrite(MessageType.Outgoing, ByteToHex(newMsg) + "\n");
                     }
-                    catch (FormatException ex)
+                    catch (Exception ex) when (ex is FormatException || ex is ArgumentOutOfRangeException)
                     {
-                        // A non-hex digit in the message is logged here and nothing is sent.
+                        // A non-hex digit or an odd digit count is logged here and nothing is sent.
                         debugWrite(MessageType.Error, ex.Message);
                     }
                     break;
                 default:
                     if (!mComPort.IsOpen) mComPort.Open();
+
+                    //Send the message to the port
+                    mComPort.Write(msg);
 
                     //Display the message
                     debugWrite(MessageType.Outgoing, msg + "\n");
@@ -295,12 +301,12 @@ namespace DerbyDay.MicroWiz
 
         public void ClearBuffer()
         {
-            mBuffer.Clear();
+            lock (mBuffer) mBuffer.Clear();
         }
 
         public string GetRecievedBuffer()
         {
-            return mBuffer.ToString();
+            lock (mBuffer) return mBuffer.ToString();
         }
 
         #endregion

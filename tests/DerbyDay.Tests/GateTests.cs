@@ -18,8 +18,14 @@ namespace DerbyDay.Tests
         private readonly string mFolder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
         private readonly Process mSocat;
         public readonly SerialPort Port;
+        public readonly string GateEnd;
 
-        public TimerDevice()
+        public TimerDevice() : this(true)
+        {
+        }
+
+        /// <param name="forGate">Points the gate's port setting at this pair.</param>
+        internal TimerDevice(bool forGate)
         {
             Directory.CreateDirectory(mFolder);
             string gateEnd = Path.Combine(mFolder, "gate"), deviceEnd = Path.Combine(mFolder, "device");
@@ -28,7 +34,9 @@ namespace DerbyDay.Tests
                 Thread.Sleep(50);
             Port = new SerialPort(deviceEnd, 9600, Parity.None, 8, StopBits.One);
             Port.Open();
-            DerbyDay.Properties.Settings.Default.ComPortName = gateEnd;
+            GateEnd = gateEnd;
+            if (forGate)
+                DerbyDay.Properties.Settings.Default.ComPortName = gateEnd;
         }
 
         /// <summary>Reads what the gate wrote until it holds the expected text or 3 seconds pass.</summary>
@@ -106,6 +114,30 @@ namespace DerbyDay.Tests
                 gate.SetReverseLaneOrder(false);
             }
             Assert.Equal("RL0", mDevice.Read("RL0"));
+        }
+
+        [Fact]
+        public void ManagerWithoutSettingsReportsWhatArrives()
+        {
+            using (TimerDevice device = new TimerDevice(false))
+            using (ManualResetEventSlim done = new ManualResetEventSlim())
+            {
+                CommunicationManager comm = new CommunicationManager() { BaudRate = "9600", DataBits = "8", PortName = device.GateEnd };
+                string data = null;
+                comm.DataReceived += (s, e) => { data = e.Data; done.Set(); };
+                Assert.True(comm.OpenPort());
+                device.Port.Write("A=3.0010!");
+                done.Wait(3000);
+                comm.ClosePort();
+                Assert.Equal("A=3.0010!", data);
+            }
+        }
+
+        [Fact]
+        public void HexWriteWithAnOddDigitCountSendsNothing()
+        {
+            // Logged like a non-hex digit; the port is never reached, so it need not be open.
+            new CommunicationManager() { CurrentTransmissionType = TransmissionType.Hex }.WriteData("B4C");
         }
     }
 }
