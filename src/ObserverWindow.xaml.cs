@@ -19,6 +19,7 @@ namespace DerbyDay
             // Needs the main window to be a Window1 holding the Derby.
             observer = new DerbyObserver((Application.Current.MainWindow as Window1).Derby);
 			observer.RefreshRequired += observer_RefreshRequired;
+			Closed += (s, e) => observer.Dispose();
 
             txtPackNumberIntro.Text = observer.Derby.PackNumber.ToString();
 

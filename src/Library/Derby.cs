@@ -28,9 +28,6 @@ namespace DerbyDay.Library
 
 		public Derby()
 		{
-            // Overwrites the stored default, so the Track built below always starts with 3 lanes.
-            DerbyDay.Properties.Settings.Default.DefaultTrackLaneCount = 3;
-
 			mDate = DateTime.Now;
 			mPackNumber = 333;
 			mEliminationPoints = DerbyDay.Properties.Settings.Default.DefaultEliminationPoints;

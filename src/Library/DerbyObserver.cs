@@ -8,7 +8,7 @@ namespace DerbyDay.Library
 	/// Follows the first unfinished race of the last heat and raises RefreshRequired when results,
 	/// a heat start or a winner change what should be shown.
 	/// </summary>
-	public class DerbyObserver
+	public class DerbyObserver : IDisposable
 	{
 		public event EventHandler<DerbyObserverRefreshRequiredEventArgs> RefreshRequired;
 
@@ -104,7 +104,11 @@ namespace DerbyDay.Library
 
 			setCurrentRace();
 		}
-		~DerbyObserver()
+		/// <summary>
+		/// The derby's handlers keep the observer alive, so they are removed here and not in a
+		/// finalizer, which could never run while they are attached.
+		/// </summary>
+		public void Dispose()
 		{
 			// Delegate removal matches by target and method, so these new instances remove the
 			// handlers added in the constructor.
