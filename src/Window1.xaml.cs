@@ -34,6 +34,10 @@ namespace DerbyDay
         /// </summary>
         private UserControl mCurrentPane;
         private DerbyDay.MicroWiz.MicroWizardGate mMicroWizGate;
+        /// <summary>
+        /// Save timers not yet ticked. Only the last one hides the saving icon.
+        /// </summary>
+        private int mSaveTimersRunning;
 
         public Window1()
         {
@@ -550,6 +554,7 @@ namespace DerbyDay
             {
                 mFileName = dlg.FileName;
 
+                if (mDerby != null) mDerby.PropertyChanged -= new PropertyChangedEventHandler(mDerby_PropertyChanged);
                 mDerby = new Derby();
                 // The new derby is written before configuration so its file exists from the start.
                 // The close and new paths save only when the file exists.
@@ -606,7 +611,9 @@ namespace DerbyDay
                 {
                     // If Load throws, none of the fields below are assigned, so the derby that was
                     // already open stays loaded.
-                    mDerby = Derby.Load(dlg.FileName);
+                    Derby derby = Derby.Load(dlg.FileName);
+                    if (mDerby != null) mDerby.PropertyChanged -= new PropertyChangedEventHandler(mDerby_PropertyChanged);
+                    mDerby = derby;
                     mFileName = dlg.FileName;
                     Title = string.Format("Derby Day! - {0}", System.IO.Path.GetFileName(mFileName));
                     mDerby.PropertyChanged += new PropertyChangedEventHandler(mDerby_PropertyChanged);
@@ -632,7 +639,8 @@ namespace DerbyDay
                 else
                 {   // use a timer to display that the save has been completed
                     // Each finished save gets its own timer, which removes its handler and stops
-                    // after one tick.
+                    // after one tick. The icon hides 2 seconds after the last save.
+                    mSaveTimersRunning++;
                     DispatcherTimer saveTimer = new DispatcherTimer();
                     saveTimer.Interval = new TimeSpan(0, 0, 2);
                     saveTimer.Tick += new EventHandler(saveTimer_Tick);
@@ -646,7 +654,8 @@ namespace DerbyDay
             DispatcherTimer saveTimer = sender as DispatcherTimer;
             saveTimer.Tick -= saveTimer_Tick;
             saveTimer.Stop();
-            savingImage.Visibility = Visibility.Hidden;
+            if (--mSaveTimersRunning == 0)
+                savingImage.Visibility = Visibility.Hidden;
         }
 
         private void openCmd_CanExecute(object sender, CanExecuteRoutedEventArgs e)
