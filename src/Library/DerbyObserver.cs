@@ -66,15 +66,15 @@ namespace DerbyDay.Library
 				{
 					Heat heat = mDerby.Heats[mDerby.Heats.Count - 1];
 
-					int num = heat.Races.IndexOf(mCurrentRace);
+					int startIndex = heat.Races.IndexOf(mCurrentRace);
 
 					// Starting one race before the current one keeps the race just run in the
 					// list. For example, if the current race is at index 3, the list holds races
 					// from index 2 onward. If the current race is null or not found, IndexOf gives
 					// -1, and the range check then returns every race.
-					num -= 1;
+					startIndex -= 1;
 
-					for (int i = num; i < heat.Races.Count; i++)
+					for (int i = startIndex; i < heat.Races.Count; i++)
 					{
 						if (i >= 0 && i < heat.Races.Count)
 						{
