@@ -75,8 +75,6 @@ namespace DerbyDay
         /// <param name="gateResults"></param>
         private void SetFinishGateResults(List<LaneResult> gateResults)
         {
-            // get context race and put the results there.
-            Race aRace = lstRaces.SelectedItem as Race;
             // The results only fill the editor. The race changes when Save is clicked.
             ucRaceResults.EnterResults(gateResults);
         }
