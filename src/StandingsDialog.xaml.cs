@@ -42,8 +42,8 @@ namespace DerbyDay {
                 FlowDocument report = rptStandings.GetReport();
 
                 PrintFlowDoc.PrintWithPageNumbers(report, "Standings");
-            } catch (Exception eeX) {
-                MessageBox.Show(eeX.Message, "An unexpected error occurred");
+            } catch (Exception ex) {
+                MessageBox.Show(ex.Message, "An unexpected error occurred");
             }
         }
 
